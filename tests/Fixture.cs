@@ -1,0 +1,28 @@
+// Test fixture: an installer that logs its steps and state, and COM classes.
+using System.Collections;
+using System.ComponentModel;
+using System.Configuration.Install;
+using System.IO;
+using System.Runtime.InteropServices;
+
+[RunInstaller(true)]
+public class Steps : Installer
+{
+	void Log(string step, IDictionary state)
+	{
+		File.AppendAllText(GetType().Assembly.Location + ".log", step + " " + state["seen"] + "\n");
+	}
+
+	public override void Install(IDictionary state) { Log("Install", state); state["seen"] = "x"; }
+	public override void Commit(IDictionary state) { Log("Commit", state); }
+	public override void Uninstall(IDictionary state) { Log("Uninstall", state); }
+}
+
+[RunInstaller(false)]
+public class Skipped : Steps {}
+
+[Guid("6F1D2A3B-4C5D-4E6F-8091-A2B3C4D5E6F7")]
+public class Com {}
+
+[ComVisible(false), Guid("7A2B3C4D-5E6F-4071-8293-B4C5D6E7F809")]
+public class Hidden {}
