@@ -1,4 +1,4 @@
-// Test fixture: an installer that logs its steps and state, and COM classes.
+// Test fixture: an installer that logs its steps and state, and a COM class.
 using System.Collections;
 using System.ComponentModel;
 using System.Configuration.Install;
@@ -18,11 +18,5 @@ public class Steps : Installer
 	public override void Uninstall(IDictionary state) { Log("Uninstall", state); }
 }
 
-[RunInstaller(false)]
-public class Skipped : Steps {}
-
 [Guid("6F1D2A3B-4C5D-4E6F-8091-A2B3C4D5E6F7")]
 public class Com {}
-
-[ComVisible(false), Guid("7A2B3C4D-5E6F-4071-8293-B4C5D6E7F809")]
-public class Hidden {}
