@@ -64,7 +64,15 @@ namespace DotNetInstaller
 				MyAssemblyInstaller.UseNewContext = true;
 				if (bInstall)
 				{
-					MyAssemblyInstaller.Install(savedState);
+					try
+					{
+						MyAssemblyInstaller.Install(savedState);
+					}
+					catch
+					{
+						MyAssemblyInstaller.Rollback(savedState);
+						throw;
+					}
 					MyAssemblyInstaller.Commit(savedState);
 				}
 				else

@@ -8,6 +8,7 @@ namespace System.Configuration.Install
 	public class AssemblyInstaller : Installer
 	{
 		ArrayList installers = new ArrayList();
+		int attempted;
 
 		public AssemblyInstaller(string fileName, string[] commandLine)
 		{
@@ -33,7 +34,16 @@ namespace System.Configuration.Install
 		public override void Install(IDictionary savedState)
 		{
 			foreach(Installer installer in installers)
+			{
+				attempted++;
 				installer.Install(savedState);
+			}
+		}
+
+		public override void Rollback(IDictionary savedState)
+		{
+			while(attempted > 0)
+				((Installer)installers[--attempted]).Rollback(savedState);
 		}
 
 		public override void Commit(IDictionary savedState)

@@ -13,7 +13,12 @@ public class Steps : Installer
 		File.AppendAllText(GetType().Assembly.Location + ".log", step + " " + state["seen"] + "\n");
 	}
 
-	public override void Install(IDictionary state) { Log("Install", state); state["seen"] = "x"; }
+	public override void Install(IDictionary state)
+	{
+		Log("Install", state); state["seen"] = "x";
+		if(System.Environment.GetEnvironmentVariable("FAIL") != null) throw new InstallException();
+	}
+	public override void Rollback(IDictionary state) { Log("Rollback", state); }
 	public override void Commit(IDictionary state) { Log("Commit", state); }
 	public override void Uninstall(IDictionary state) { Log("Uninstall", state); }
 }
