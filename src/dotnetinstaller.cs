@@ -105,12 +105,12 @@ namespace DotNetInstaller
 
 			if(args.Length != 0)
 			{
-				strFileName = (string)args[0];
+				strFileName = args[0];
 				if(args.Length > 1)
 				{
 					for(int i=1; i<args.Length;i++)
 					{
-						strOption = (string)args[i];
+						strOption = args[i];
 						// Options match case-insensitively, and later ones never clear earlier
 						// ones.
 						strOption = strOption.ToLower();
