@@ -22,10 +22,9 @@ namespace DotNetInstaller
 					// create instance of RegistrationServices
 					RegistrationServices regSrvs = new RegistrationServices();
 					// setup the Code Base flag...can't hurt.
-					AssemblyRegistrationFlags flags = AssemblyRegistrationFlags.None;
-					// Replaces None; SetCodeBase records the file path so COM can locate an
-					// assembly outside the GAC.
-					flags = AssemblyRegistrationFlags.SetCodeBase;
+					// SetCodeBase records the file path so COM can locate an assembly outside
+					// the GAC.
+					AssemblyRegistrationFlags flags = AssemblyRegistrationFlags.SetCodeBase;
 
 					// either register or unregister, depending on the bInstall flag
 					if(bInstall) 
